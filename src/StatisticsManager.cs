@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using KHD;
-using UnityEngine.Purchasing.Security;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,0 +1,100 @@
+// Stand-in for the Fyber ad SDK (namespace FyberPlugin): once started, every rewarded-video request is answered at
+// once with an ad, and an ad plays at once and finishes with status OK, "CLOSE_FINISHED". Nothing is shown.
+using System;
+using UnityEngine;
+
+namespace FyberPlugin
+{
+	public enum AdFormat { REWARDED_VIDEO }
+
+	public enum AdStatus { OK, Error }
+
+	/// <summary>Stand-in only: the hook a test uses to make the next video fail.</summary>
+	public static class FyberStandIn
+	{
+		/// <summary>When set, the next video that plays ends with AdStatus.Error, "ERROR"; the flag then clears.</summary>
+		public static bool FailNextVideo;
+		internal static bool started;
+	}
+
+	public class Fyber
+	{
+		string appId;
+
+		public static Fyber With(string app_id)
+		{
+			return new Fyber { appId = app_id };
+		}
+
+		public Fyber WithSecurityToken(string security_token)
+		{
+			return this;
+		}
+
+		public void Start()
+		{
+			FyberStandIn.started = true;
+			Debug.Log("Fyber: started " + appId);
+		}
+	}
+
+	public static class FyberCallback
+	{
+		public static event Action<Ad> AdAvailable;
+		public static event Action<AdFormat> AdNotAvailable;
+		public static event Action<AdResult> AdFinished;
+
+		internal static void OnAdAvailable(Ad ad) { if (AdAvailable != null) AdAvailable(ad); }
+
+		internal static void OnAdNotAvailable(AdFormat format) { if (AdNotAvailable != null) AdNotAvailable(format); }
+
+		internal static void OnAdFinished(AdResult result) { if (AdFinished != null) AdFinished(result); }
+
+		internal static void ResetState()
+		{
+			AdAvailable = null;
+			AdNotAvailable = null;
+			AdFinished = null;
+		}
+	}
+
+	public class AdResult
+	{
+		public AdFormat AdFormat { get; internal set; }
+		public AdStatus Status { get; internal set; }
+		public string Message { get; internal set; }
+	}
+
+	public class Ad
+	{
+		public AdFormat AdFormat { get; internal set; }
+
+		public void Start()
+		{
+			bool fail = FyberStandIn.FailNextVideo;
+			FyberStandIn.FailNextVideo = false;
+			Debug.Log("Fyber: video played" + (fail ? ", failed" : ""));
+			FyberCallback.OnAdFinished(new AdResult { AdFormat = AdFormat, Status = fail ? AdStatus.Error : AdStatus.OK, Message = fail ? "ERROR" : "CLOSE_FINISHED" });
+		}
+	}
+
+	public class RewardedVideoRequester
+	{
+		public static RewardedVideoRequester Create()
+		{
+			return new RewardedVideoRequester();
+		}
+
+		public RewardedVideoRequester NotifyUserOnCompletion(bool notify_user)
+		{
+			return this;
+		}
+
+		public void Request()
+		{
+			Debug.Log("Fyber: rewarded video " + (FyberStandIn.started ? "available" : "not available"));
+			if (FyberStandIn.started) FyberCallback.OnAdAvailable(new Ad { AdFormat = AdFormat.REWARDED_VIDEO });
+			else FyberCallback.OnAdNotAvailable(AdFormat.REWARDED_VIDEO);
+		}
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for the engine's audio: AudioClip and AudioSource keep play state only; nothing is heard.
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop;
+        bool playing;
+
+        public bool isPlaying { get { return playing; } }
+
+        public void Play() { playing = !ReferenceEquals(clip, null); }
+        public void Stop() { playing = false; }
+        public void Pause() { playing = false; }
+        public void UnPause() { playing = !ReferenceEquals(clip, null); }
+        public void PlayOneShot(AudioClip one_shot) { playing = !ReferenceEquals(one_shot, null); }
+    }
+}

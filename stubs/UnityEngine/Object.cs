@@ -1,0 +1,165 @@
+// Stand-in for the engine's object model: Object (fake null, deferred Destroy, Instantiate), Component, Behaviour, MonoBehaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        internal bool destroyed;
+        string objectName;
+
+        public virtual string name { get { return objectName; } set { objectName = value; } }
+
+        public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool a_null = !a, b_null = !b;
+            if (a_null || b_null) return a_null && b_null;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+        public override string ToString() { return name; }
+
+        /// Deferred to the end of the frame; a GameObject takes its children with it.
+        public static void Destroy(Object obj)
+        {
+            if (obj) Engine.pendingDestroy.Add(obj);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, Vector3.zero, Quaternion.identity); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, true, position, rotation); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, true, position, rotation); }
+
+        // Deep copy into the scene: objects and components made anew, then fields copied with inner references remapped.
+        static Object Clone(Object original, Transform parent, bool set_pose, Vector3 position, Quaternion rotation)
+        {
+            GameObject src = original as GameObject ?? ((Component)original).gameObject;
+            var map = new Dictionary<Object, Object>();
+            GameObject copy = CopyTree(src, null, map);
+            copy.name = src.name + "(Clone)";
+            copy.transform.localPosition = src.transform.position;
+            copy.transform.localRotation = src.transform.rotation;
+            foreach (var pair in map)
+            {
+                if (pair.Key is Component c && !(c is Transform)) CopyMembers(c, (Component)pair.Value, map);
+            }
+            if (!ReferenceEquals(parent, null)) copy.transform.Attach(parent);
+            if (set_pose)
+            {
+                copy.transform.position = position;
+                copy.transform.rotation = rotation;
+            }
+            Engine.AwakeTree(copy);
+            return original is GameObject ? copy : map[original];
+        }
+
+        static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
+        {
+            var go = new GameObject(src.name);
+            go.tag = src.tag;
+            go.layer = src.layer;
+            go.active = src.active;
+            Transform st = src.transform, t = go.transform;
+            t.localPosition = st.localPosition;
+            t.localRotation = st.localRotation;
+            t.localScale = st.localScale;
+            if (!ReferenceEquals(parent, null)) t.Attach(parent);
+            map[src] = go;
+            map[st] = t;
+            foreach (var c in src.components.ToArray())
+            {
+                if (c is Transform) continue;
+                var n = (Component)Activator.CreateInstance(c.GetType());
+                go.Attach(n);
+                map[c] = n;
+            }
+            foreach (var child in st.children.ToArray()) CopyTree(child.gameObject, t, map);
+            return go;
+        }
+
+        static readonly Dictionary<Type, MemberInfo[]> copyMembers = new Dictionary<Type, MemberInfo[]>();
+
+        // Public and [SerializeField] fields; settable properties declared by the stand-in's own component types.
+        static MemberInfo[] CopyMembersOf(Type type)
+        {
+            if (copyMembers.TryGetValue(type, out var found)) return found;
+            var list = new List<MemberInfo>();
+            for (Type t = type; t != typeof(Component) && t != null; t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+                    if (f.IsPublic || f.IsDefined(typeof(SerializeField))) list.Add(f);
+                }
+                if (t.Assembly != typeof(Object).Assembly || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
+                foreach (var p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    if (p.CanRead && p.CanWrite && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0) list.Add(p);
+                }
+            }
+            return copyMembers[type] = list.ToArray();
+        }
+
+        static void CopyMembers(Component src, Component dst, Dictionary<Object, Object> map)
+        {
+            foreach (var m in CopyMembersOf(src.GetType()))
+            {
+                var f = m as FieldInfo;
+                var p = m as PropertyInfo;
+                Type type = f != null ? f.FieldType : p.PropertyType;
+                object v = f != null ? f.GetValue(src) : p.GetValue(src);
+                if (v is Object o) v = map.TryGetValue(o, out var mapped) ? mapped : o;
+                else if (v is Array a)
+                {
+                    var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                    for (int i = 0; i < a.Length; i++) na.SetValue(MapItem(a.GetValue(i), map), i);
+                    v = na;
+                }
+                else if (v is IList l && type.IsGenericType)
+                {
+                    var nl = (IList)Activator.CreateInstance(v.GetType());
+                    foreach (var item in l) nl.Add(MapItem(item, map));
+                    v = nl;
+                }
+                else if (v != null && !type.IsValueType && !(v is string)) continue;
+                else if (v == null && !(typeof(Object).IsAssignableFrom(type) || type == typeof(string) || typeof(IList).IsAssignableFrom(type))) continue;
+                if (f != null) f.SetValue(dst, v); else p.SetValue(dst, v);
+            }
+        }
+
+        static object MapItem(object item, Dictionary<Object, Object> map)
+        {
+            return item is Object o && map.TryGetValue(o, out var mapped) ? mapped : item;
+        }
+    }
+
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform { get { return gameObject.transform; } }
+        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+    }
+
+    public class Behaviour : Component
+    {
+        public bool enabled = true;
+        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started;
+    }
+}
