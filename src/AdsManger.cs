@@ -70,7 +70,7 @@ public class AdsManger
 	
 	public bool CanShowRewardedVideoAds()
 	{
-		return false;
+		return rewardedVideoAd != null;
     }
 	
 	public void OnEndGameplay()

@@ -20,7 +20,7 @@ public class ArrowFlightController : MonoBehaviour
         if (context.CanCutTheRope())
         {
             context.OnCutTheRope();
-            PlayState.GetInstance().KillRope(obj);
+            PlayState.GetInstance().KillRope(obj, context.GetSavedCount());
         }
     }
     else if ("arrow" != tag)

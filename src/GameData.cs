@@ -197,6 +197,7 @@ public class GameData
         data.highScore = Math.Max(score, data.highScore);
 
         AchievementsManager.GetInstance().ReportScore(score + 1);
+        AchievementsManager.GetInstance().ReportAchievementAction(AchievementActions.GET_NEW_SCORE, score);
 
         return isNewRecord;
     }

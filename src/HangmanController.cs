@@ -52,9 +52,9 @@ public class HangmanController : DNGameObject {
 
     // Use this for initialization
 	void Start () {
-        // The drain rate is per unit of dt, varied by ±3% per character. Full health lasts about 1
-        // / 0.06 ≈ 16.7 units.
-        dieSpeed = 0.06f * UnityEngine.Random.Range(0.97f, 1.03f);
+        // The drain rate is per unit of dt, varied by ±3% per character and divided by the health
+        // upgrade's coefficient. Without the upgrade, full health lasts about 1 / 0.06 ≈ 16.7 units.
+        dieSpeed = 0.06f * UnityEngine.Random.Range(0.97f, 1.03f) / GameData.GetInstance().GetHealthCoeff();
 	}
 
     public void SetZeroDieSpeed()

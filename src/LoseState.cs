@@ -92,12 +92,13 @@ public class LoseState : DNGameState
         }
 
         buttonRestart.SetHandler(OnRestartTouch);
+        buttonRate.SetHandler(ShowRateWindow);
         coins.SetValue(GameData.GetInstance().GetCoins());
 
         ResolveMessages();
 
-        // The rate window is offered only for a new best score above 15, and it is delayed by 1.9
-        // s.
+        // Besides buttonRate, the rate window is offered only for a new best score above 15, and
+        // it is delayed by 1.9 s.
         if (GameData.GetInstance().NeedShowRate() && highscore && score > 15)
         {
             AddGameObject(new DNTimer(()=>{ShowRateWindow(); }, 1.9f));

@@ -140,6 +140,11 @@ namespace DG.Tweening
 			return target.DOScale(new Vector3(end_value, end_value, end_value), duration);
 		}
 
+		public static Tweener DOScaleX(this Transform target, float end_value, float duration)
+		{
+			return DOTween.Float(target, () => target.localScale.x, v => { Vector3 s = target.localScale; s.x = v; target.localScale = s; }, end_value, duration);
+		}
+
 		public static Tweener DOScaleY(this Transform target, float end_value, float duration)
 		{
 			return DOTween.Float(target, () => target.localScale.y, v => { Vector3 s = target.localScale; s.y = v; target.localScale = s; }, end_value, duration);

@@ -1,0 +1,5 @@
+public enum AchievementActions
+{
+    GET_NEW_SCORE,
+    UNLOCK_CHARACTER
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene object driven by a state's lists. A killed object destroys its GameObject in OnDead.
+/// </summary>
+public class DNGameObject : MonoBehaviour, IUpdatable
+{
+    protected float liveTime;
+    bool dead;
+
+    public virtual void Init()
+    {
+    }
+
+    public virtual void UpdateLogic(float dt)
+    {
+        liveTime += dt;
+    }
+
+    public virtual void ForceUpdate(float dt)
+    {
+    }
+
+    public virtual void LateUpdateLogic(float dt)
+    {
+    }
+
+    public void KillObject()
+    {
+        dead = true;
+    }
+
+    public bool IsDead()
+    {
+        return dead;
+    }
+
+    public virtual void OnDead()
+    {
+        Destroy(gameObject);
+    }
+}
