@@ -32,6 +32,7 @@ public class SkinsState : DNSwipableGameState {
         {
             int cell = i < half ? i : i - half;
             GameObject obj = CreateResource("skin_button", pages.transform);
+            obj.name = "skin_" + i;
             obj.transform.localPosition = new Vector3((i < half ? 0 : 1000) + (cell % 3 - 1) * 280, 330 - (cell / 3) * 250, 0);
 
             DNButtonUpDownIcon button = obj.GetComponent<DNButtonUpDownIcon>();
