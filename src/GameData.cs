@@ -193,6 +193,7 @@ public class GameData
         // is not announced as one.
         bool isNewRecord = (score > data.highScore) && (data.highScore != 0);
         data.gameplaysBeforeShowRate--;
+        data.gamesPlayed++;
 
         data.highScore = Math.Max(score, data.highScore);
 
