@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+    static string Stack(string screen) { return screen.Replace("\r", "").Split('\n')[0]; }
+
+    [Fact]
+    public void SoundOffIsSavedAndTurnsOnAgain()
+    {
+        Run("wait 3", "tap 300 -650", "wait 1", "tap -150 250", "focus off");
+        Assert.False(DNSoundManager.GetInstance().IsSoundEnabled());
+
+        Restart();
+        Run("wait 3", "tap 300 -650", "wait 1");
+        Assert.False(DNSoundManager.GetInstance().IsSoundEnabled());
+        Run("tap -150 250");
+        Assert.True(DNSoundManager.GetInstance().IsSoundEnabled());
+        Assert.True(Data.IsSoundOn());
+    }
+
+    [Fact]
+    public void OptionsCreditsNoAdsAndTutorialAgain()
+    {
+        Data.OnTutorialShowed();
+        Assert.Equal("states: PlayState MainMenuState OptionsState", Stack(Run("wait 3", "tap 300 -650", "wait 1", "show")));
+        Assert.Equal("states: PlayState MainMenuState OptionsState CreditsState", Stack(Run("tap 150 250", "wait 0.5", "show")));
+        Assert.Equal("states: PlayState MainMenuState OptionsState", Stack(Run("tap 0 -370", "wait 1", "show")));
+
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { Run("tap 0 -20", "wait 0.5"); } finally { Console.SetOut(console); }
+        Assert.Contains("purchase failed: PaymentDeclined", log.ToString()); // unpaid: the store refuses
+        Assert.Equal("states: PlayState MainMenuState OptionsState", Stack(Run("show")));
+        Assert.Equal(0, Data.GetCoins());
+
+        string tutorial = Run("tap 0 -240", "wait 1.5", "show");
+        Assert.Equal("states: PlayState TutorialAnimationState", Stack(tutorial));
+        Assert.Contains("\"Shoot the rope to save hanged people.\"", tutorial);
+        Assert.True(Data.NeedShowTutorial());
+    }
+
+    [Fact]
+    public void BackOnMainMenuAsksToQuit()
+    {
+        string quit = Run("wait 3", "back", "wait 0.5", "show");
+        Assert.Equal("states: PlayState MainMenuState QuitState", Stack(quit));
+        Assert.Contains("\"Would you like to exit?\"", quit);
+        Assert.Equal("states: PlayState MainMenuState", Stack(Run("tap 190 -130", "wait 1", "show")));
+        Assert.False(Engine.quitRequested);
+
+        Run("back", "wait 0.5", "tap -190 -130");
+        Assert.True(Engine.quitRequested);
+    }
+
+    [Fact]
+    public void RussianSystemLanguageGivesRussianTexts()
+    {
+        Application.systemLanguage = SystemLanguage.Russian;
+        string menu = Run("wait 3", "show");
+        Assert.Contains("\"Коснитесь, чтобы играть\"", menu);
+        Assert.Contains("\"Настройки\"", menu);
+    }
+}

@@ -1,0 +1,31 @@
+using System.Linq;
+using KHD;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Xunit;
+
+public class ServicesTests : GameTest
+{
+    [Fact]
+    public void ClosedContinueEndsRunAndReportsScoreAchievementsAndEvents()
+    {
+        Play.StartGame();
+        Play.PlayToScore(6);
+        int score = Play.Score();
+        Play.WaitFor("states: PlayState ContinueForAdsState");
+        string lose = Run("tap 330 330", "wait 2", "show");
+        Assert.StartsWith("states: PlayState LoseState", lose);
+        Assert.Contains("text scoreLabel @0,520 \"" + score + "\"", lose);
+
+        IScore[] board = null;
+        Social.LoadScores("CgkIoYuusLQVEAIQAg", s => board = s);
+        Assert.Equal(score + 1, Assert.Single(board).value); // the game reports score + 1 to its leaderboard
+        Assert.Equal(100.0, Social.achievementProgress["CgkIoYuusLQVEAIQAw"]); // reach 5
+        Assert.Equal(score >= 10, Social.achievementProgress.ContainsKey("CgkIoYuusLQVEAIQBA"));
+
+        var events = FlurryAnalytics.Instance.events;
+        Assert.Contains("event_run_endless_game", events);
+        Assert.Contains("event_cancel_resurrection", events);
+        Assert.Contains("event_end_game {value=" + score + "}", events);
+    }
+}
