@@ -56,6 +56,7 @@ public static class Player
                 Engine.keys.Add(KeyCode.Escape);
                 Frames(1);
                 Engine.keys.Remove(KeyCode.Escape);
+                Frames(1);
                 break;
             case "focus":
                 Engine.SetFocus(a.Length > 1 && a[1] == "on");

@@ -70,7 +70,7 @@ public class GameData
         public override Type BindToType(string assemblyName, string typeName)
         {
             if (typeName == typeof(GameInfo).FullName) return typeof(GameInfo);
-            if (typeName == typeof(List<int>).FullName) return typeof(List<int>);
+            if (Type.GetType(typeName) == typeof(List<int>)) return typeof(List<int>);
             if (typeName == typeof(int[]).FullName) return typeof(int[]);
             if (typeName == typeof(DateTime).FullName) return typeof(DateTime);
             throw new SerializationException("Unexpected type in save data: " + typeName);
