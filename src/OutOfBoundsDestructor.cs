@@ -14,7 +14,7 @@ public class OutOfBoundsDestructor : MonoBehaviour {
         cullingCamera = culling_camera;
     }
 
-    void Update() {
+    protected virtual void Update() {
         if (cullingCamera == null)
             return;
 
