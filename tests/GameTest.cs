@@ -34,7 +34,7 @@ public abstract class GameTest : IDisposable
     }
 
     /// Runs player commands ("tap 0 0", "wait 2", ...) and returns what they printed.
-    protected string Run(params string[] commands)
+    public static string Run(params string[] commands)
     {
         var output = new StringWriter();
         foreach (string c in commands)

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -11,23 +10,16 @@ using Xunit;
 /// Plays as a player would (through the player's commands), shared by the lose, pause and services tests.
 static class Play
 {
-    public static string Run(params string[] commands)
-    {
-        var output = new StringWriter();
-        foreach (string c in commands) Player.Run(c, output);
-        return output.ToString();
-    }
-
     /// A game after the tutorial was once finished (as the first game does), so hangmen lose health.
     public static void StartGame()
     {
         GameData.GetInstance().OnTutorialShowed();
-        Run("wait 3", "tap 0 -250", "wait 1.5");
+        GameTest.Run("wait 3", "tap 0 -250", "wait 1.5");
     }
 
     public static int Score()
     {
-        Match m = Regex.Match(Run("show"), "text scoreText \\S+ \"(\\d+)\"");
+        Match m = Regex.Match(GameTest.Run("show"), "text scoreText \\S+ \"(\\d+)\"");
         return m.Success ? int.Parse(m.Groups[1].Value) : -1;
     }
 
@@ -36,14 +28,11 @@ static class Play
     {
         for (int i = 0; i < 80 && Score() < target; i++)
         {
-            var ropes = Run("show rope").Split('\n').Where(l => l.StartsWith("#rope")).Select(l => l.Split(' ')[2].Substring(1).Split(','))
-                .Select(a => new Vector2(float.Parse(a[0], CultureInfo.InvariantCulture), float.Parse(a[1], CultureInfo.InvariantCulture))).ToList();
-            if (ropes.Count == 0) { Run("wait 0.3"); continue; }
+            var ropes = Shooting.All(GameTest.Run("show rope"), "rope");
+            if (ropes.Length == 0) { GameTest.Run("wait 0.3"); continue; }
             var rope = ropes.GroupBy(r => Mathf.Round(r.x / 40)).First().OrderByDescending(r => r.y).ToList();
-            Vector2 bow = GameObject.Find("bow(Clone)").transform.position, t = rope[Math.Min(1, rope.Count - 1)];
-            float v = 1800, g = -Physics2D.gravity.y, dx = t.x - bow.x, dy = t.y - bow.y;
-            float a = Mathf.Atan((v * v - Mathf.Sqrt(v * v * v * v - g * (g * dx * dx + 2 * dy * v * v))) / (g * dx)) + (dx < 0 ? Mathf.PI : 0);
-            Run(string.Format(CultureInfo.InvariantCulture, "drag 0 0 {0:0.##} {1:0.##}", -300 * Mathf.Cos(a), -300 * Mathf.Sin(a)), "wait 0.6");
+            Vector2 t = rope[Math.Min(1, rope.Count - 1)];
+            GameTest.Run(Shooting.Shot(t.x, t.y), "wait 0.6");
         }
         Assert.True(Score() >= target, "could not reach score " + target);
     }
@@ -52,9 +41,9 @@ static class Play
     public static string WaitFor(string stack)
     {
         string screen = "";
-        for (int i = 0; i < 80 && !(screen = Run("show")).Contains(stack + "\n"); i++) Run("wait 0.5");
+        for (int i = 0; i < 80 && !(screen = GameTest.Run("show")).Contains(stack + "\n"); i++) GameTest.Run("wait 0.5");
         Assert.Contains(stack + "\n", screen.Replace("\r", ""));
-        return Run("wait 1", "show"); // the screen has slid in
+        return GameTest.Run("wait 1", "show"); // the screen has slid in
     }
 
     /// The clock moves on: GameData's stored gift times move back by the span (nothing in the game can wait for real time).

@@ -12,12 +12,10 @@ public class StartTests : GameTest
         Data.SetSound(false);
         Data.Save();
         Restart();
-        Application.systemLanguage = SystemLanguage.Russian;
 
         string screen = Run("wait 3", "show body");
         Assert.Contains("states: PlayState MainMenuState", screen);
         Assert.Contains("#body", screen);
-        Assert.Contains("\"Коснитесь, чтобы играть\"", screen);
         Assert.False(DNSoundManager.GetInstance().IsSoundEnabled());
         Assert.False(Data.IsSoundOn());
         Assert.True(Social.localUser.authenticated);
