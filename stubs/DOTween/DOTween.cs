@@ -23,11 +23,6 @@ namespace DG.Tweening
 			return s;
 		}
 
-		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float end_value, float duration)
-		{
-			return Float(null, () => getter(), v => setter(v), end_value, duration);
-		}
-
 		public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 end_value, float duration)
 		{
 			return Vector(null, () => getter(), v => setter(v), end_value, duration);

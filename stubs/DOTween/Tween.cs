@@ -12,7 +12,7 @@ namespace DG.Tweening
 
 	public enum RotateMode { Fast, LocalAxisAdd }
 
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+	public enum LogBehaviour { ErrorsOnly }
 
 	public abstract class Tween
 	{
@@ -163,7 +163,7 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static T SetRelative<T>(this T t, bool is_relative = true) where T : Tween { t.relative = is_relative; return t; }
+		public static T SetRelative<T>(this T t) where T : Tween { t.relative = true; return t; }
 
 		public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
 
@@ -172,9 +172,9 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
-		public static float Duration(this Tween t, bool include_loops = true)
+		public static float Duration(this Tween t)
 		{
-			return include_loops ? (t.loops < 0 ? float.PositiveInfinity : t.Length * t.loops) : t.Length;
+			return t.loops < 0 ? float.PositiveInfinity : t.Length * t.loops;
 		}
 	}
 }

@@ -11,7 +11,6 @@ namespace KHD
 
 		/// <summary>Stand-in only: the events logged, as "name" or "name {key=value, ...}".</summary>
 		public List<string> events = new List<string>();
-		public bool sessionStarted;
 
 		public static FlurryAnalytics Instance
 		{
@@ -24,7 +23,6 @@ namespace KHD
 
 		public void StartSession(string ios_api_key, string android_api_key, bool send_errors_to_flurry)
 		{
-			sessionStarted = true;
 			Debug.Log("Flurry: session started (" + android_api_key + ")");
 		}
 

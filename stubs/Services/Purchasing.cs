@@ -12,13 +12,13 @@ namespace UnityEngine.Purchasing
 		public static bool AcceptNextPurchase;
 	}
 
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { Consumable, NonConsumable }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum InitializationFailureReason { NoProductsAvailable }
 
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
 	public interface IPurchasingModule { }
 
@@ -36,14 +36,14 @@ namespace UnityEngine.Purchasing
 	{
 		internal List<ProductDefinition> products = new List<ProductDefinition>();
 
-		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+		public static ConfigurationBuilder Instance(IPurchasingModule first)
 		{
 			return new ConfigurationBuilder();
 		}
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new ProductDefinition { id = id, type = type });
+			products.Add(new ProductDefinition { id = id });
 			return this;
 		}
 	}
@@ -51,21 +51,17 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id { get; internal set; }
-		public ProductType type { get; internal set; }
 	}
 
 	public class ProductMetadata
 	{
 		public string localizedPriceString { get; internal set; }
-		public decimal localizedPrice { get; internal set; }
-		public string isoCurrencyCode { get; internal set; }
 	}
 
 	public class Product
 	{
 		public ProductDefinition definition { get; internal set; }
 		public ProductMetadata metadata { get; internal set; }
-		public bool availableToPurchase { get { return true; } }
 	}
 
 	public class ProductCollection
@@ -94,7 +90,6 @@ namespace UnityEngine.Purchasing
 	public interface IStoreController
 	{
 		ProductCollection products { get; }
-		void InitiatePurchase(Product product);
 		void InitiatePurchase(string product_id);
 	}
 
@@ -106,11 +101,7 @@ namespace UnityEngine.Purchasing
 
 		public void InitiatePurchase(string product_id)
 		{
-			InitiatePurchase(products.WithID(product_id));
-		}
-
-		public void InitiatePurchase(Product product)
-		{
+			Product product = products.WithID(product_id);
 			bool accept = StoreStandIn.AcceptNextPurchase && product != null;
 			StoreStandIn.AcceptNextPurchase = false;
 			Debug.Log("Store: purchase of " + (product != null ? product.definition.id : "unknown product") + (accept ? " accepted" : " declined"));
@@ -134,7 +125,7 @@ namespace UnityEngine.Purchasing
 			foreach (ProductDefinition d in builder.products)
 			{
 				decimal price = all.Count + 0.99m;
-				all.Add(new Product { definition = d, metadata = new ProductMetadata { localizedPrice = price, isoCurrencyCode = "USD", localizedPriceString = "$" + price.ToString(CultureInfo.InvariantCulture) } });
+				all.Add(new Product { definition = d, metadata = new ProductMetadata { localizedPriceString = "$" + price.ToString(CultureInfo.InvariantCulture) } });
 			}
 			Debug.Log("Store: initialised with " + all.Count + " products");
 			StoreController controller = new StoreController { listener = listener, products = new ProductCollection { all = all.ToArray() } };

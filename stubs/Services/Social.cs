@@ -22,7 +22,6 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface IScore
 	{
-		string leaderboardID { get; }
 		long value { get; }
 		string userID { get; }
 	}

@@ -12,12 +12,8 @@ namespace UnityEngine
         public bool loop;
         bool playing;
 
-        public bool isPlaying { get { return playing; } }
-
         public void Play() { playing = !ReferenceEquals(clip, null); }
-        public void Stop() { playing = false; }
         public void Pause() { playing = false; }
         public void UnPause() { playing = !ReferenceEquals(clip, null); }
-        public void PlayOneShot(AudioClip one_shot) { playing = !ReferenceEquals(one_shot, null); }
     }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
         public static void Step(float dt)
         {
             Time.deltaTime = dt;
-            Time.time += dt;
             Input.buttonDown = mouseButton && !lastButton;
             Input.buttonUp = !mouseButton && lastButton;
             lastButton = mouseButton;
@@ -83,7 +82,6 @@ namespace UnityEngine
             Input.keysDown.Clear();
             Input.keysUp.Clear();
             Time.deltaTime = 0f;
-            Time.time = 0f;
             Screen.width = 1080;
             Screen.height = 1920;
             Application.platform = RuntimePlatform.Android;

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool active = true;
 
         public string tag = "Untagged";
-        public int layer;
         public Transform transform { get; }
 
         public GameObject() : this("New Game Object") { }

@@ -1,7 +1,7 @@
 // Stand-in for the engine's input: mouse, keys and (no) touches, fed by Engine's input fields once a frame.
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97 }
+    public enum KeyCode { Escape = 27, A = 97 }
 
     public struct Touch
     {
@@ -29,7 +29,6 @@ namespace UnityEngine
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { return new Touch(); }
 
-        public static bool GetKey(KeyCode key) { return Engine.keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
     }

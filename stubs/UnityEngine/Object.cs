@@ -32,13 +32,11 @@ namespace UnityEngine
             if (obj) Engine.pendingDestroy.Add(obj);
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false, Vector3.zero, Quaternion.identity); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false, Vector3.zero, Quaternion.identity); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, true, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone(original, parent, true, position, rotation); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, false, Vector3.zero, Quaternion.identity); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, true, position, rotation); }
 
         // Deep copy into the scene: objects and components made anew, then fields copied with inner references remapped.
-        static Object Clone(Object original, Transform parent, bool set_pose, Vector3 position, Quaternion rotation)
+        static Object Clone(Object original, bool set_pose, Vector3 position, Quaternion rotation)
         {
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -50,7 +48,6 @@ namespace UnityEngine
             {
                 if (pair.Key is Component c && !(c is Transform)) CopyMembers(c, (Component)pair.Value, map);
             }
-            if (!ReferenceEquals(parent, null)) copy.transform.Attach(parent);
             if (set_pose)
             {
                 copy.transform.position = position;
@@ -64,7 +61,6 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name);
             go.tag = src.tag;
-            go.layer = src.layer;
             go.active = src.active;
             Transform st = src.transform, t = go.transform;
             t.localPosition = st.localPosition;
@@ -84,37 +80,29 @@ namespace UnityEngine
             return go;
         }
 
-        static readonly Dictionary<Type, MemberInfo[]> copyMembers = new Dictionary<Type, MemberInfo[]>();
+        static readonly Dictionary<Type, FieldInfo[]> copyFields = new Dictionary<Type, FieldInfo[]>();
 
-        // Public and [SerializeField] fields; settable properties declared by the stand-in's own component types.
-        static MemberInfo[] CopyMembersOf(Type type)
+        // The public fields, as the engine serialises them.
+        static FieldInfo[] CopyFieldsOf(Type type)
         {
-            if (copyMembers.TryGetValue(type, out var found)) return found;
-            var list = new List<MemberInfo>();
+            if (copyFields.TryGetValue(type, out var found)) return found;
+            var list = new List<FieldInfo>();
             for (Type t = type; t != typeof(Component) && t != null; t = t.BaseType)
             {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
-                    if (f.IsPublic || f.IsDefined(typeof(SerializeField))) list.Add(f);
-                }
-                if (t.Assembly != typeof(Object).Assembly || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) continue;
-                foreach (var p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                {
-                    if (p.CanRead && p.CanWrite && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0) list.Add(p);
+                    if (!f.IsInitOnly) list.Add(f);
                 }
             }
-            return copyMembers[type] = list.ToArray();
+            return copyFields[type] = list.ToArray();
         }
 
         static void CopyMembers(Component src, Component dst, Dictionary<Object, Object> map)
         {
-            foreach (var m in CopyMembersOf(src.GetType()))
+            foreach (var f in CopyFieldsOf(src.GetType()))
             {
-                var f = m as FieldInfo;
-                var p = m as PropertyInfo;
-                Type type = f != null ? f.FieldType : p.PropertyType;
-                object v = f != null ? f.GetValue(src) : p.GetValue(src);
+                Type type = f.FieldType;
+                object v = f.GetValue(src);
                 if (v is Object o) v = map.TryGetValue(o, out var mapped) ? mapped : o;
                 else if (v is Array a)
                 {
@@ -130,7 +118,7 @@ namespace UnityEngine
                 }
                 else if (v != null && !type.IsValueType && !(v is string)) continue;
                 else if (v == null && !(typeof(Object).IsAssignableFrom(type) || type == typeof(string) || typeof(IList).IsAssignableFrom(type))) continue;
-                if (f != null) f.SetValue(dst, v); else p.SetValue(dst, v);
+                f.SetValue(dst, v);
             }
         }
 

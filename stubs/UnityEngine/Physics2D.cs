@@ -53,7 +53,6 @@ namespace UnityEngine
         public Collider2D collider { get; }
         public Rigidbody2D rigidbody { get; }
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-        public Transform transform => gameObject.transform;
 
         internal Collision2D(Collider2D other, Rigidbody2D other_body)
         {
@@ -74,10 +73,9 @@ namespace UnityEngine
         static readonly HashSet<long> ignored = new HashSet<long>();
         static readonly HashSet<long> overlapping = new HashSet<long>();
 
-        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true)
+        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2)
         {
-            long key = Key(collider1, collider2);
-            if (ignore) ignored.Add(key); else ignored.Remove(key);
+            ignored.Add(Key(collider1, collider2));
         }
 
         internal static void ResetState()

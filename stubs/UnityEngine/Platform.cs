@@ -16,7 +16,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
-        public static float time;
     }
 
     public static class Application
@@ -39,11 +38,7 @@ namespace UnityEngine
 
     public class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
-    public class SerializeField : Attribute { }
-
-    public class HideInInspector : Attribute { }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public bool enabled = true;
-        public bool flipX;
 
         /// The sprite's box, scaled and turned like the object, around its position.
         public Bounds bounds

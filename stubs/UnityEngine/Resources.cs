@@ -166,16 +166,12 @@ namespace UnityEngine
         {
             var f = c.GetType().GetField(member, PublicInstance);
             if (f != null) return f.FieldType;
-            var p = c.GetType().GetProperty(member, PublicInstance);
-            if (p != null) return p.PropertyType;
             throw new Exception("prefab: " + c.GetType().Name + " has no field " + member);
         }
 
         internal static void SetMember(Component c, string member, object value)
         {
-            var f = c.GetType().GetField(member, PublicInstance);
-            if (f != null) f.SetValue(c, value);
-            else c.GetType().GetProperty(member, PublicInstance).SetValue(c, value);
+            c.GetType().GetField(member, PublicInstance).SetValue(c, value);
         }
 
         static object Convert(Type t, string v, Func<string, GameObject> by_name)

@@ -17,20 +17,15 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
-        public void SetParent(Transform p, bool world_position_stays)
+        public void SetParent(Transform p)
         {
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             Attach(p);
-            if (world_position_stays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = ReferenceEquals(p, null) ? Vector3.one : p.lossyScale;
-                localScale = new Vector3(ps.x != 0 ? scale.x / ps.x : localScale.x, ps.y != 0 ? scale.y / ps.y : localScale.y, ps.z != 0 ? scale.z / ps.z : localScale.z);
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = ReferenceEquals(p, null) ? Vector3.one : p.lossyScale;
+            localScale = new Vector3(ps.x != 0 ? scale.x / ps.x : localScale.x, ps.y != 0 ? scale.y / ps.y : localScale.y, ps.z != 0 ? scale.z / ps.z : localScale.z);
             if (gameObject.activeInHierarchy) Engine.AwakeTree(gameObject);
         }
 
@@ -55,7 +50,6 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
         {
