@@ -738,6 +738,12 @@ public class PlayState : DNGameState
 					objArrow.body.GetComponent<Collider2D>(),
 					arr.body.GetComponent<Collider2D>()
 				);
+				// The head has a collider of its own: it is set aside from the other arrow's parts too.
+				var head = objArrow.body.transform.Find("head").GetComponent<Collider2D>();
+				var otherHead = arr.body.transform.Find("head").GetComponent<Collider2D>();
+				Physics2D.IgnoreCollision(head, arr.body.GetComponent<Collider2D>());
+				Physics2D.IgnoreCollision(head, otherHead);
+				Physics2D.IgnoreCollision(objArrow.body.GetComponent<Collider2D>(), otherHead);
 			}
 		}
 

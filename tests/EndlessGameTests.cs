@@ -50,11 +50,11 @@ public static class Shooting
         return null;
     }
 
-    /// The health the hangman's bar shows (the inverse of HealthBarController.SetProgress).
-    public static float Health(HangmanController h)
+    /// The health the hangman's bar shows: the part of the back that the green part still covers.
+    public static float Health(HealthBarController bar)
     {
-        var bar = h.healthBar.greenBar;
-        return 1 + bar.transform.localPosition.x * 0.8f / bar.bounds.size.x;
+        var back = bar.transform.Find("barBack").GetComponent<SpriteRenderer>();
+        return 1 - (back.transform.position.x - bar.greenBar.transform.position.x) / back.bounds.size.x;
     }
 }
 
@@ -85,18 +85,25 @@ public class EndlessGameTests : GameTest
     public void HitHurtsDeathSendsSoulAndEndsRunWithScoreAndBestSaved()
     {
         Data.OnTutorialShowed();
-        Run("wait 3", "tap 0 -250", "wait 1");
-        PlayState.GetInstance().ScrollToNextLevel(Shooting.FindLevel(l => l.doubleSaves && !l.trippleSaves), true, false, Vector3.zero);
-        var bodies = Shooting.All(Run("wait 4.2", "show body"), "body");
-        Vector2 near = bodies[0].x < bodies[1].x ? bodies[0] : bodies[1], far = bodies[0].x < bodies[1].x ? bodies[1] : bodies[0];
-        HangmanController hurt = Shooting.Hangman(near), saved = Shooting.Hangman(far);
+        Vector2 first = Shooting.All(Run("wait 3", "tap 0 -250", "wait 1", "show body"), "body")[0];
+        HangmanController saved = Shooting.Hangman(first);
+        var bodies = Shooting.All(Run(Shooting.Shot(first.x, first.y + 110), "wait 4.5", "show body"), "body");
+        Vector2 target = bodies[0];
+        foreach (var b in bodies) if (b.x > target.x) target = b;
+        HangmanController hurt = Shooting.Hangman(target);
 
-        Run(Shooting.Shot(far.x - 10, far.y + 120, true, 150), "wait 0.3", Shooting.Shot(near.x, near.y - 40), "wait 0.3");
+        // Two arrows at one spot: the second passes the first and hurts too.
+        HealthBarController bar = hurt.healthBar;
+        Run(Shooting.Shot(target.x, target.y - 40), "wait 0.5");
+        float once = Shooting.Health(bar);
+        Run(Shooting.Shot(target.x, target.y - 40), "wait 0.5");
+        Assert.True(Shooting.Health(bar) < once - 0.35f, "the second arrow hurts");
         Assert.EndsWith("face_damaged", hurt.face.sprite.name);
         for (int i = 0; i < 40 && GameObject.Find("soul(Clone)") == null; i++)
             Run("wait 0.25");
         Assert.NotNull(GameObject.Find("soul(Clone)"));
         Assert.False(hurt.IsAlive());
+        Assert.Equal(0f, Shooting.Health(bar), 3);
         Assert.True(saved.IsSaved());
 
         string screen = Run("wait 2.6", "show");
@@ -116,10 +123,10 @@ public class EndlessGameTests : GameTest
         Assert.Contains("\"" + DNStringManager.GetInstance().GetString("RULES") + "\"", screen);
         Vector2 head = Shooting.All(Run("tap 0 0", "wait 3", "show body"), "body")[0];
         HangmanController h = Shooting.Hangman(head);
-        Assert.Equal(1f, Shooting.Health(h), 3);
+        Assert.Equal(1f, Shooting.Health(h.healthBar), 3);
 
         screen = Run(Shooting.Shot(head.x, head.y - 10), "wait 0.5", "show");
-        Assert.Equal(0.85f, Shooting.Health(h), 2);
+        Assert.Equal(0.85f, Shooting.Health(h.healthBar), 2);
         Assert.Contains("\"" + DNStringManager.GetInstance().GetString("SHOOT_THE_ROPE_NOT_ME") + "\"", screen);
         Assert.True(PlayState.GetInstance().IsTutorial());
 
@@ -129,8 +136,8 @@ public class EndlessGameTests : GameTest
         Assert.False(PlayState.GetInstance().IsTutorial());
         Assert.False(Data.NeedShowTutorial());
         HangmanController n = Shooting.Hangman(next);
-        float before = Shooting.Health(n);
+        float before = Shooting.Health(n.healthBar);
         Run("wait 2");
-        Assert.True(Shooting.Health(n) < before - 0.05f, "hangmen lose health after the tutorial");
+        Assert.True(Shooting.Health(n.healthBar) < before - 0.05f, "hangmen lose health after the tutorial");
     }
 }

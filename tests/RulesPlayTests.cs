@@ -40,9 +40,9 @@ public class RulesPlayTests : GameTest
         Run("wait 3");
         Data.OnTutorialShowed();
         HangmanController h = Shooting.Hangman(Shooting.All(Run("tap 0 -250", "wait 1", "show body"), "body")[0]);
-        float before = Shooting.Health(h);
+        float before = Shooting.Health(h.healthBar);
         Run("wait 3");
-        return (before - Shooting.Health(h)) / 3f;
+        return (before - Shooting.Health(h.healthBar)) / 3f;
     }
 
     [Fact]
