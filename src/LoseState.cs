@@ -189,6 +189,7 @@ public class LoseState : DNGameState
         messageResolver.SendMessageToShowedMessages(comeBackEvent);
         messageResolver.SendMessage(MessageResolver.Event.changeGold);
         coins.RunChangeValueAnimation();
+        scrollingToAnotherState = false;
     }
 
     void ShowRateWindow()

@@ -102,6 +102,7 @@ public class LoseScreenTests : GameTest
         Assert.DoesNotContain("Free gift!", back);
         Assert.Contains("\"New skin!\"", back); // 200 coins now buy a skin
         Assert.Contains("\"200\"", back);
+        Assert.Contains("states: PlayState LoseState RateState", Run("tap -300 -680", "wait 0.5", "show"));
     }
 
     [Fact]

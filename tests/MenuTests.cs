@@ -28,8 +28,6 @@ public class MenuTests : GameTest
 
         TextWriter console = Console.Out;
         var log = new StringWriter();
-        Console.SetOut(log);
-        try { Run("tap 0 -20", "wait 0.5"); } finally { Console.SetOut(console); }
         Assert.Contains("purchase failed: PaymentDeclined", log.ToString()); // unpaid: the store refuses
         Assert.Equal("states: PlayState MainMenuState OptionsState", Stack(Run("show")));
         Assert.Equal(0, Data.GetCoins());
@@ -49,8 +47,12 @@ public class MenuTests : GameTest
         Assert.Equal("states: PlayState MainMenuState", Stack(Run("tap 190 -130", "wait 1", "show")));
         Assert.False(Engine.quitRequested);
 
+        Data.SetSound(false); // not saved yet
         Run("back", "wait 0.5", "tap -190 -130");
         Assert.True(Engine.quitRequested);
+        Restart(); // the application lost its focus as it closed, and saved
+        Run("wait 1");
+        Assert.False(Data.IsSoundOn());
     }
 
     [Fact]

@@ -25,7 +25,7 @@ namespace UnityEngine
         public static string persistentDataPath = ".";
         public static int targetFrameRate = -1;
 
-        public static void Quit() { Engine.quitRequested = true; }
+        public static void Quit() { Engine.SetFocus(false); Engine.quitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
