@@ -1791,6 +1791,7 @@ public class PlayState : DNGameState
 
 		var eff = CreateResource("challenge_failed", transform);
 		eff.transform.localPosition = new Vector3(0, 0, -0.9f);
+		eff.transform.Find("text").GetComponent<Text>().text = DNStringManager.GetInstance().GetString(Strings.CHALLENGE_FAILED);
 	}
 
 	public bool IsAllStarsCollected()

@@ -28,6 +28,8 @@ public class MenuTests : GameTest
 
         TextWriter console = Console.Out;
         var log = new StringWriter();
+        Console.SetOut(log);
+        try { Run("tap 0 -20", "wait 0.5"); } finally { Console.SetOut(console); }
         Assert.Contains("purchase failed: PaymentDeclined", log.ToString()); // unpaid: the store refuses
         Assert.Equal("states: PlayState MainMenuState OptionsState", Stack(Run("show")));
         Assert.Equal(0, Data.GetCoins());
@@ -62,5 +64,7 @@ public class MenuTests : GameTest
         string menu = Run("wait 3", "show");
         Assert.Contains("\"Коснитесь, чтобы играть\"", menu);
         Assert.Contains("\"Настройки\"", menu);
+        string failed = Run("tap 0 -650", "wait 1", "tap -330 440", "wait 1", "tap 0 -220", "wait 18", "show");
+        Assert.Contains("text text @0,0 \"Испытание провалено!\"", failed); // the first challenge's hangman died
     }
 }

@@ -85,7 +85,7 @@ namespace UnityEngine
             Screen.width = 1080;
             Screen.height = 1920;
             Application.platform = RuntimePlatform.Android;
-            Application.systemLanguage = SystemLanguage.English;
+            Application.systemLanguage = Application.DeviceLanguage();
             Application.targetFrameRate = -1;
             Physics2D.ResetState();
             DG.Tweening.DOTween.ResetState();

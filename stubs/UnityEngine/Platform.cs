@@ -21,7 +21,13 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform = RuntimePlatform.Android;
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        public static SystemLanguage systemLanguage = DeviceLanguage();
+
+        /// The device's language, taken from the machine's UI culture: Russian for "ru", English otherwise.
+        internal static SystemLanguage DeviceLanguage()
+        {
+            return System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ru" ? SystemLanguage.Russian : SystemLanguage.English;
+        }
         public static string persistentDataPath = ".";
         public static int targetFrameRate = -1;
 
