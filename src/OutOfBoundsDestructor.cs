@@ -15,9 +15,6 @@ public class OutOfBoundsDestructor : MonoBehaviour {
     }
 
     protected virtual void Update() {
-        if (cullingCamera == null)
-            return;
-
         Vector3 d = transform.position - cullingCamera.transform.position;
         bool outOfView = Mathf.Abs(d.x) > 600f || Mathf.Abs(d.y) > Constants.SCREEN_HEIGHT / 2f + 100f;
         if (!outOfView) {

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using Assets.SimpleAndroidNotifications;
 using KHD;
 using UnityEngine;
 using Xunit;
@@ -30,7 +31,7 @@ static class Play
         {
             var ropes = Shooting.All(GameTest.Run("show rope"), "rope");
             if (ropes.Length == 0) { GameTest.Run("wait 0.3"); continue; }
-            var rope = ropes.GroupBy(r => Mathf.Round(r.x / 40)).First().OrderByDescending(r => r.y).ToList();
+            var rope = ropes.GroupBy(r => Math.Round(r.x / 40)).First().OrderByDescending(r => r.y).ToList();
             Vector2 t = rope[Math.Min(1, rope.Count - 1)];
             GameTest.Run(Shooting.Shot(t.x, t.y), "wait 0.6");
         }
@@ -98,6 +99,7 @@ public class LoseScreenTests : GameTest
         Assert.Contains("text coinsText @70,300 \"+200\"", Run("show"));
 
         string back = Run("tap 0 -650", "wait 3", "show");
+        Assert.Contains(NotificationManager.scheduled, n => n.Title == "Free gift!" && n.Delay > TimeSpan.FromMinutes(4)); // leaving, a reminder of the next gift
         Assert.Contains("states: PlayState LoseState\n", back.Replace("\r", ""));
         Assert.DoesNotContain("Free gift!", back);
         Assert.Contains("\"New skin!\"", back); // 200 coins now buy a skin

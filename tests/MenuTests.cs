@@ -8,17 +8,6 @@ public class MenuTests : GameTest
     static string Stack(string screen) { return screen.Replace("\r", "").Split('\n')[0]; }
 
     [Fact]
-    public void SoundTurnsOffAndOnAgain()
-    {
-        Run("wait 3", "tap 300 -650", "wait 1", "tap -150 250");
-        Assert.False(DNSoundManager.GetInstance().IsSoundEnabled());
-        Assert.False(Data.IsSoundOn());
-        Run("tap -150 250");
-        Assert.True(DNSoundManager.GetInstance().IsSoundEnabled());
-        Assert.True(Data.IsSoundOn());
-    }
-
-    [Fact]
     public void OptionsCreditsNoAdsAndTutorialAgain()
     {
         Data.OnTutorialShowed();

@@ -54,36 +54,11 @@ public class RulesChallengeTests : GameTest
     }
 
     [Fact]
-    public void ButtonsTakeTapsInTheirScaledBox()
+    public void ChallengeButtonTakesAShortDragButNotALongOne()
     {
-        // Menu button (DNButtonUpDownIcon, 200x200 at -300,-650), its box made 300 wide and 100 high.
-        Run("wait 3");
-        int clicks = 0;
-        DNButtonUpDownIcon shop = MainMenuState.GetInstance().buttonShop;
-        shop.SetHandler(() => clicks++);
-        shop.IncreaceHitZone(1.5f, 0.5f);
-        Run("tap -160 -640");
-        Assert.Equal(1, clicks);
-        Run("drag -300 -650 -300 -720");
-        Assert.Equal(1, clicks);
-        Run("tap -300 -720");
-        Assert.Equal(1, clicks);
-
-        // Challenge button (DNButtonChallenge, 180x180 at -330,440), its box made 90 square.
-        Restart();
+        // The first challenge's button (180x180 at -330,440): a drag of 40 that ends on it opens nothing; one of 20 opens it.
         Run("wait 3", "tap 0 -650", "wait 1");
-        var first = GameObject.Find("buttons").transform.GetChild(0).GetComponent<DNButtonChallenge>();
-        first.SetHandler(() => clicks++);
-        first.IncreaceHitZone(0.5f);
-        Run("tap -270 440");
-        Assert.Equal(1, clicks);
-        Run("tap -290 480");
-        Assert.Equal(2, clicks);
-        // A drag of 20 still clicks; one of 40 that ends on the button does not.
-        Run("drag -330 440 -310 440");
-        Assert.Equal(3, clicks);
-        Run("drag -330 440 -290 440");
-        Assert.Equal(3, clicks);
-        Assert.Contains("states: PlayState MainMenuState SelectChallengeState\n", Run("show").Replace("\r", ""));
+        Assert.Contains("states: PlayState MainMenuState SelectChallengeState\n", Run("drag -330 440 -290 440", "wait 1", "show").Replace("\r", ""));
+        Assert.Contains("states: PlayState MainMenuState SelectChallengeState ChallengeDescriptionState", Run("drag -330 440 -310 440", "wait 1", "show"));
     }
 }

@@ -7,20 +7,13 @@ public class StartTests : GameTest
     [Fact]
     public void StartShowsMainMenuOverFirstLevel()
     {
-        // An earlier run saved the sound off.
-        Run("wait 1");
-        Data.SetSound(false);
-        Data.Save();
-        Restart();
-
         string screen = Run("wait 3", "show body");
         Assert.Contains("states: PlayState MainMenuState", screen);
         Assert.Contains("#body", screen);
-        Assert.False(DNSoundManager.GetInstance().IsSoundEnabled());
-        Assert.False(Data.IsSoundOn());
         Assert.True(Social.localUser.authenticated);
         Assert.NotEqual("", BillingManager.GetInstance().GetProductPrice("coins_pack_1"));
-        AdsManger.GetInstance().CacheRewardedVideo();
+        Assert.False(AdsManger.GetInstance().CanShowRewardedVideoAds());
+        Run("wait 8"); // the start asks for a video after 10 s
         Assert.True(AdsManger.GetInstance().CanShowRewardedVideoAds());
     }
 
@@ -43,8 +36,14 @@ public class StartTests : GameTest
         Run("focus off");
 
         Restart();
-        Assert.Contains("states: PlayState MainMenuState", Run("wait 3", "show"));
+        screen = Run("wait 3", "show");
+        Assert.Contains("states: PlayState MainMenuState", screen);
         Assert.False(DNSoundManager.GetInstance().IsSoundEnabled());
+        Assert.False(Data.IsSoundOn());
+        screen = Run(Button(screen, "buttonOptions"), "wait 1", "show");
+        Run(Button(screen, "buttonSound"), "back", "wait 1");
+        Assert.True(DNSoundManager.GetInstance().IsSoundEnabled()); // and on again
+        Assert.True(Data.IsSoundOn());
         screen = Run("tap 0 -250", "show");
         Assert.Contains("states: PlayState", screen);
         Assert.DoesNotContain("TutorialAnimationState", screen);

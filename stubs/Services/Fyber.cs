@@ -7,13 +7,11 @@ namespace FyberPlugin
 {
 	public enum AdFormat { REWARDED_VIDEO }
 
-	public enum AdStatus { OK, Error }
+	public enum AdStatus { OK }
 
-	/// <summary>Stand-in only: the hook a test uses to make the next video fail.</summary>
-	public static class FyberStandIn
+	/// <summary>Stand-in only: whether the SDK was started.</summary>
+	static class FyberStandIn
 	{
-		/// <summary>When set, the next video that plays ends with AdStatus.Error, "ERROR"; the flag then clears.</summary>
-		public static bool FailNextVideo;
 		internal static bool started;
 	}
 
@@ -71,10 +69,8 @@ namespace FyberPlugin
 
 		public void Start()
 		{
-			bool fail = FyberStandIn.FailNextVideo;
-			FyberStandIn.FailNextVideo = false;
-			Debug.Log("Fyber: video played" + (fail ? ", failed" : ""));
-			FyberCallback.OnAdFinished(new AdResult { AdFormat = AdFormat, Status = fail ? AdStatus.Error : AdStatus.OK, Message = fail ? "ERROR" : "CLOSE_FINISHED" });
+			Debug.Log("Fyber: video played");
+			FyberCallback.OnAdFinished(new AdResult { AdFormat = AdFormat, Status = AdStatus.OK, Message = "CLOSE_FINISHED" });
 		}
 	}
 

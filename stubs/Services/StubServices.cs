@@ -19,7 +19,6 @@ namespace UnityEngine
 			NativeShare.g_instance = null;
 			NotificationManager.scheduled.Clear();
 			NotificationManager.lastId = 0;
-			FyberStandIn.FailNextVideo = false;
 			FyberStandIn.started = false;
 			FyberCallback.ResetState();
 			StoreStandIn.AcceptNextPurchase = false;
