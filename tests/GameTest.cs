@@ -42,6 +42,9 @@ public abstract class GameTest : IDisposable
         return output.ToString();
     }
 
+    /// The state stack line of a screen.
+    protected static string Stack(string screen) { return screen.Replace("\r", "").Split('\n')[0]; }
+
     protected DNGameState Top => DNStateManager.GetInstance().GetTopState();
 
     protected GameData Data => GameData.GetInstance();

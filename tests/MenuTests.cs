@@ -5,8 +5,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    static string Stack(string screen) { return screen.Replace("\r", "").Split('\n')[0]; }
-
     [Fact]
     public void OptionsCreditsNoAdsAndTutorialAgain()
     {

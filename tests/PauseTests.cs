@@ -2,8 +2,6 @@ using Xunit;
 
 public class PauseTests : GameTest
 {
-    static string Stack(string screen) { return screen.Replace("\r", "").Split('\n')[0]; }
-
     [Fact]
     public void PauseByButtonBackAndFocusThenContinueAndExit()
     {

@@ -1,4 +1,3 @@
-using System.Linq;
 using KHD;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;

@@ -9,14 +9,9 @@ namespace FyberPlugin
 
 	public enum AdStatus { OK }
 
-	/// <summary>Stand-in only: whether the SDK was started.</summary>
-	static class FyberStandIn
-	{
-		internal static bool started;
-	}
-
 	public class Fyber
 	{
+		internal static bool started;
 		string appId;
 
 		public static Fyber With(string app_id)
@@ -31,7 +26,7 @@ namespace FyberPlugin
 
 		public void Start()
 		{
-			FyberStandIn.started = true;
+			started = true;
 			Debug.Log("Fyber: started " + appId);
 		}
 	}
@@ -88,8 +83,8 @@ namespace FyberPlugin
 
 		public void Request()
 		{
-			Debug.Log("Fyber: rewarded video " + (FyberStandIn.started ? "available" : "not available"));
-			if (FyberStandIn.started) FyberCallback.OnAdAvailable(new Ad { AdFormat = AdFormat.REWARDED_VIDEO });
+			Debug.Log("Fyber: rewarded video " + (Fyber.started ? "available" : "not available"));
+			if (Fyber.started) FyberCallback.OnAdAvailable(new Ad { AdFormat = AdFormat.REWARDED_VIDEO });
 			else FyberCallback.OnAdNotAvailable(AdFormat.REWARDED_VIDEO);
 		}
 	}

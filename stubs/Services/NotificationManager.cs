@@ -12,7 +12,6 @@ namespace Assets.SimpleAndroidNotifications
 		public TimeSpan Delay;
 		public string Title;
 		public string Message;
-		public Enum SmallIcon;
 	}
 
 	public static class NotificationManager
@@ -23,7 +22,7 @@ namespace Assets.SimpleAndroidNotifications
 
 		public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color small_icon_color, Enum small_icon)
 		{
-			NotificationParams n = new NotificationParams { Id = ++lastId, Delay = delay, Title = title, Message = message, SmallIcon = small_icon };
+			NotificationParams n = new NotificationParams { Id = ++lastId, Delay = delay, Title = title, Message = message };
 			scheduled.Add(n);
 			Debug.Log("Notification " + n.Id + " in " + delay + ": " + title + " - " + message);
 			return n.Id;

@@ -5,7 +5,6 @@ using System.Globalization;
 
 namespace UnityEngine.Purchasing
 {
-	/// <summary>Stand-in only: the hook a test uses to make the store accept a purchase.</summary>
 	public static class StoreStandIn
 	{
 		/// <summary>When set, the next purchase is accepted (ProcessPurchase); the flag then clears.</summary>
@@ -18,7 +17,7 @@ namespace UnityEngine.Purchasing
 
 	public enum InitializationFailureReason { NoProductsAvailable }
 
-	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
+	public enum PurchaseFailureReason { PaymentDeclined }
 
 	public interface IPurchasingModule { }
 
@@ -102,11 +101,11 @@ namespace UnityEngine.Purchasing
 		public void InitiatePurchase(string product_id)
 		{
 			Product product = products.WithID(product_id);
-			bool accept = StoreStandIn.AcceptNextPurchase && product != null;
+			bool accept = StoreStandIn.AcceptNextPurchase;
 			StoreStandIn.AcceptNextPurchase = false;
-			Debug.Log("Store: purchase of " + (product != null ? product.definition.id : "unknown product") + (accept ? " accepted" : " declined"));
+			Debug.Log("Store: purchase of " + product_id + (accept ? " accepted" : " declined"));
 			if (accept) listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
-			else listener.OnPurchaseFailed(product, product != null ? PurchaseFailureReason.PaymentDeclined : PurchaseFailureReason.ProductUnavailable);
+			else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 		}
 	}
 
@@ -115,12 +114,6 @@ namespace UnityEngine.Purchasing
 		// Each product gets a local price: 0.99, 1.99, ... in the order they were added.
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
-			if (builder.products.Count == 0)
-			{
-				Debug.Log("Store: no products");
-				listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-				return;
-			}
 			List<Product> all = new List<Product>();
 			foreach (ProductDefinition d in builder.products)
 			{

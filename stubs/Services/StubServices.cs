@@ -19,7 +19,7 @@ namespace UnityEngine
 			NativeShare.g_instance = null;
 			NotificationManager.scheduled.Clear();
 			NotificationManager.lastId = 0;
-			FyberStandIn.started = false;
+			Fyber.started = false;
 			FyberCallback.ResetState();
 			StoreStandIn.AcceptNextPurchase = false;
 		}
