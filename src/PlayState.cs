@@ -729,6 +729,8 @@ public class PlayState : DNGameState
 	public ArrowController CreateArrow(Vector2 pos, Vector2 velocity)
 	{
 		var objArrow = CreateResource("arrow", layerHangmans).GetComponent<ArrowController>();
+		// The head has a collider of its own: it is set aside from the other arrows' parts too.
+		var head = objArrow.body.transform.Find("head").GetComponent<Collider2D>();
 		// A new arrow never collides with arrows already in flight or stuck in the scene.
 		foreach (var arr in arrows)
 		{
@@ -738,8 +740,6 @@ public class PlayState : DNGameState
 					objArrow.body.GetComponent<Collider2D>(),
 					arr.body.GetComponent<Collider2D>()
 				);
-				// The head has a collider of its own: it is set aside from the other arrow's parts too.
-				var head = objArrow.body.transform.Find("head").GetComponent<Collider2D>();
 				var otherHead = arr.body.transform.Find("head").GetComponent<Collider2D>();
 				Physics2D.IgnoreCollision(head, arr.body.GetComponent<Collider2D>());
 				Physics2D.IgnoreCollision(head, otherHead);
