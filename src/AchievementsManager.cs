@@ -209,9 +209,8 @@ public class AchievementsManager
 				{
 					if (Social.localUser.friends[j].id == scores_user_id)
 					{
-						// Add throws on a duplicate user name. The catch then ends the loop and
-						// later scores are left out.
-						scoresByFriend.Add(Social.localUser.friends[j].userName, (int)scores[i].value);
+						// A later score for the same user name replaces the earlier one.
+						scoresByFriend[Social.localUser.friends[j].userName] = (int)scores[i].value;
 						break;
 					}
 				}

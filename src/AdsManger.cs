@@ -91,8 +91,9 @@ public class AdsManger
 	
 	public void Init()
 	{
-		Fyber.With(ANDROID_FYBER_APP_ID)
-			.WithSecurityToken(ANDROID_FYBER_CLIENT_SECURITY_TOKEN)
+		bool ios = Application.platform == RuntimePlatform.IPhonePlayer;
+		Fyber.With(ios ? IOS_FYBER_APP_ID : ANDROID_FYBER_APP_ID)
+			.WithSecurityToken(ios ? IOS_FYBER_CLIENT_SECURITY_TOKEN : ANDROID_FYBER_CLIENT_SECURITY_TOKEN)
 			.Start();
 		
 		// Each extra call adds another set of handlers, so every event would then be handled

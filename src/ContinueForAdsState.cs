@@ -46,9 +46,8 @@ public class ContinueForAdsState : DNGameState {
                 if (timerValue <= 0)
                 {
                     timerValue = 0;
-                    // Setting hidding stops the countdown from closing the popup again on later
-                    // frames.
-                    hidding = true;
+                    // OnCloseTouch sets hidding, which stops the countdown from closing the popup
+                    // again on later frames.
                     OnCloseTouch();
                 }
             }
@@ -63,6 +62,12 @@ public class ContinueForAdsState : DNGameState {
 
 	void OnShowRewardedVideo()
 	{
+		// The popup closes once, whichever of the reward, close, back or the countdown comes first.
+		if (hidding)
+		{
+			return;
+		}
+		hidding = true;
 		RunHideGuiTweens();
 		AddGameObject(new DNTimer(() =>
 		{
@@ -75,6 +80,11 @@ public class ContinueForAdsState : DNGameState {
 
     void OnCloseTouch()
     {
+        if (hidding)
+        {
+            return;
+        }
+        hidding = true;
         RunHideGuiTweens();
         AddGameObject(new DNTimer(() =>
         { 

@@ -120,10 +120,10 @@ public class DNButtonChallenge : DNButtonBase
             return false;
         }
 
-        // Half-extents for a centred box test. bounds already includes world scale, so localScale
-        // is applied a second time. Example: bounds 200 wide with scales 1.2 and 1 gives ±120.
-        float sizeX = stateUp.bounds.size.x*hitZoneScaleX*stateUp.transform.localScale.x*0.5f;
-        float sizeY = stateUp.bounds.size.y*hitZoneScaleY*stateUp.transform.localScale.y*0.5f;
+        // Half-extents for a centred box test. bounds already includes world scale. Example: bounds
+        // 200 wide with hit-zone scale 1.2 gives ±120.
+        float sizeX = stateUp.bounds.size.x*hitZoneScaleX*0.5f;
+        float sizeY = stateUp.bounds.size.y*hitZoneScaleY*0.5f;
 
         if (pos.x > transform.position.x - sizeX && pos.x < transform.position.x + sizeX && pos.y > transform.position.y - sizeY && pos.y < transform.position.y + sizeY)
         {

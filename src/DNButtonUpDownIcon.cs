@@ -74,8 +74,8 @@ public class DNButtonUpDownIcon : DNButtonBase
             return false;
         }
 
-        float sizeX = stateUp.bounds.size.x*hitZoneScaleX*stateUp.transform.localScale.x*0.5f;
-        float sizeY = stateUp.bounds.size.y*hitZoneScaleY*stateUp.transform.localScale.y*0.5f;
+        float sizeX = stateUp.bounds.size.x*hitZoneScaleX*0.5f;
+        float sizeY = stateUp.bounds.size.y*hitZoneScaleY*0.5f;
 
         if (pos.x > transform.position.x - sizeX && pos.x < transform.position.x + sizeX && pos.y > transform.position.y - sizeY && pos.y < transform.position.y + sizeY)
         {

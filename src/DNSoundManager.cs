@@ -30,8 +30,8 @@ public class DNSoundManager : MonoBehaviour
 
 	/// <summary>
 	/// Returns null when sound is off, the name is empty, the sound was already played this frame,
-	/// or the clip is missing. Each call creates a new object under the top state, so the sound is
-	/// destroyed when that state is popped.
+	/// or the clip is missing. Each call creates a new object under the top state, destroyed when the
+	/// clip has played or when that state is popped.
 	/// </summary>
 	public AudioClip PlaySound(string sound_name, float volume = 1.0f)
     {
@@ -69,12 +69,14 @@ public class DNSoundManager : MonoBehaviour
 		if (source.clip == null)
         {
 			Debug.LogWarning("Couldn't find AudioClip with name '" + sound_name + "'. Are you sure the file is in a folder named 'Resources'?");
+			Destroy(obj);
 			return null;
         }
 
 		source.volume = volume;
         source.loop = false;
 		source.Play();
+		Destroy(obj, source.clip.length);
 		return source.clip;
 	}
 

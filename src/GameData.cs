@@ -171,10 +171,10 @@ public class GameData
         try
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Create(fileName); //create file
-
-            bf.Serialize(file, data); //write save data to file
-            file.Close();
+            using (FileStream file = File.Create(fileName)) //create file
+            {
+                bf.Serialize(file, data); //write save data to file
+            }
         }
         catch (Exception e)
         {
@@ -197,7 +197,7 @@ public class GameData
 
         data.highScore = Math.Max(score, data.highScore);
 
-        AchievementsManager.GetInstance().ReportScore(score + 1);
+        AchievementsManager.GetInstance().ReportScore(score);
         AchievementsManager.GetInstance().ReportAchievementAction(AchievementActions.GET_NEW_SCORE, score);
 
         return isNewRecord;

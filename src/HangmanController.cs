@@ -253,7 +253,8 @@ public class HangmanController : DNGameObject {
                 PlayState.GetInstance().ReportChallengeAction(ChallengeAction.injureHangman, 0);
             }
 
-            if (isTutorial) {
+            // Save clears bubbleHint once the rope is cut.
+            if (isTutorial && bubbleHint != null) {
                 ShowBubbleHint();
             }
         }

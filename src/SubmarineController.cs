@@ -28,7 +28,7 @@ public class SubmarineController : MonoBehaviour {
 
     void OnStart() {
         // Checks that the object still exists, since the tween may start after it was destroyed.
-        if (gameObject) {
+        if (this) {
             gameObject.SetActive(true);
         }
     }

@@ -98,6 +98,7 @@ public class EndlessGameTests : GameTest
         float once = Shooting.Health(bar);
         Run(Shooting.Shot(target.x, target.y - 40), "wait 0.5");
         Assert.True(Shooting.Health(bar) < once - 0.35f, "the second arrow hurts");
+        Assert.Null(GameObject.Find("sound_object")); // each sound's object goes once the clip has played
         Assert.EndsWith("face_damaged", hurt.face.sprite.name);
         for (int i = 0; i < 40 && GameObject.Find("soul(Clone)") == null; i++)
             Run("wait 0.25");

@@ -18,7 +18,7 @@ public class ServicesTests : GameTest
 
         IScore[] board = null;
         Social.LoadScores("CgkIoYuusLQVEAIQAg", s => board = s);
-        Assert.Equal(score + 1, Assert.Single(board).value); // the game reports score + 1 to its leaderboard
+        Assert.Equal(score, Assert.Single(board).value);
         Assert.Equal(100.0, Social.achievementProgress["CgkIoYuusLQVEAIQAw"]); // reach 5
         Assert.Equal(score >= 10, Social.achievementProgress.ContainsKey("CgkIoYuusLQVEAIQBA"));
 
@@ -26,5 +26,13 @@ public class ServicesTests : GameTest
         Assert.Contains("event_run_endless_game", events);
         Assert.Contains("event_cancel_resurrection", events);
         Assert.Contains("event_end_game {value=" + score + "}", events);
+
+        // The countdown runs out and back comes a frame later: the popup still closes once.
+        Run("tap 0 60", "wait 1.5");
+        Play.PlayToScore(6);
+        Play.WaitFor("states: PlayState ContinueForAdsState");
+        while (!Run("show").Contains("timerLabel @0,90 \"0\"")) Run("wait 0.0167");
+        Assert.StartsWith("states: PlayState LoseState", Run("wait 1", "back", "wait 2", "show"));
+        Assert.Equal(2, events.FindAll(e => e.StartsWith("event_end_game")).Count);
     }
 }

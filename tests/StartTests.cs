@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -15,6 +17,15 @@ public class StartTests : GameTest
         Assert.False(AdsManger.GetInstance().CanShowRewardedVideoAds());
         Run("wait 8"); // the start asks for a video after 10 s
         Assert.True(AdsManger.GetInstance().CanShowRewardedVideoAds());
+
+        // On an iPhone the ads start with the iOS app id.
+        Restart();
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { Run("wait 1"); } finally { Console.SetOut(console); }
+        Assert.Contains("Fyber: started YOUR_IOS_FYBER_APP_ID", log.ToString());
     }
 
     static string Button(string screen, string name)

@@ -1,8 +1,10 @@
-// Stand-in for the engine's audio: AudioClip and AudioSource keep play state only; nothing is heard.
+// Stand-in for the engine's audio: AudioClip and AudioSource keep play state only; nothing is heard, and the blank
+// clips last 0 s.
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
+        public float length;
     }
 
     public class AudioSource : Behaviour

@@ -17,6 +17,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
+        internal static readonly Dictionary<Object, float> timedDestroy = new Dictionary<Object, float>();
 
         static bool lastButton;
         static Vector3 lastMouse;
@@ -56,6 +57,12 @@ namespace UnityEngine
             {
                 if (b.started && Runs(b)) Send(b, "LateUpdate", null, false);
             }
+            foreach (var o in new List<Object>(timedDestroy.Keys))
+            {
+                if ((timedDestroy[o] -= dt) > 0) continue;
+                timedDestroy.Remove(o);
+                Object.Destroy(o);
+            }
             DestroyPending();
         }
 
@@ -69,6 +76,7 @@ namespace UnityEngine
             objects.Clear();
             components.Clear();
             pendingDestroy.Clear();
+            timedDestroy.Clear();
             PrefabLoader.ResetState();
             mousePosition = Vector3.zero;
             mouseButton = false;

@@ -32,6 +32,12 @@ namespace UnityEngine
             if (obj) Engine.pendingDestroy.Add(obj);
         }
 
+        /// After t seconds of frames.
+        public static void Destroy(Object obj, float t)
+        {
+            if (obj) Engine.timedDestroy[obj] = t;
+        }
+
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, false, Vector3.zero, Quaternion.identity); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, true, position, rotation); }
 
