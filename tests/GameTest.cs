@@ -42,6 +42,16 @@ public abstract class GameTest : IDisposable
         return output.ToString();
     }
 
+    /// Runs player commands and returns what the game logged meanwhile.
+    protected static string Logged(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { Run(commands); } finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
     /// The state stack line of a screen.
     protected static string Stack(string screen) { return screen.Replace("\r", "").Split('\n')[0]; }
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -13,11 +11,7 @@ public class MenuTests : GameTest
         Assert.Equal("states: PlayState MainMenuState OptionsState CreditsState", Stack(Run("tap 150 250", "wait 0.5", "show")));
         Assert.Equal("states: PlayState MainMenuState OptionsState", Stack(Run("tap 0 -370", "wait 1", "show")));
 
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { Run("tap 0 -20", "wait 0.5"); } finally { Console.SetOut(console); }
-        Assert.Contains("purchase failed: PaymentDeclined", log.ToString()); // unpaid: the store refuses
+        Assert.Contains("purchase failed: PaymentDeclined", Logged("tap 0 -20", "wait 0.5")); // unpaid: the store refuses
         Assert.Equal("states: PlayState MainMenuState OptionsState", Stack(Run("show")));
         Assert.Equal(0, Data.GetCoins());
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -21,11 +19,7 @@ public class StartTests : GameTest
         // On an iPhone the ads start with the iOS app id.
         Restart();
         Application.platform = RuntimePlatform.IPhonePlayer;
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { Run("wait 1"); } finally { Console.SetOut(console); }
-        Assert.Contains("Fyber: started YOUR_IOS_FYBER_APP_ID", log.ToString());
+        Assert.Contains("Fyber: started YOUR_IOS_FYBER_APP_ID", Logged("wait 1"));
     }
 
     static string Button(string screen, string name)
