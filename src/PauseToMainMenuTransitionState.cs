@@ -27,9 +27,9 @@ public class PauseToMainMenuTransitionState : DNGameState {
 
     private void OnEndShow() {
         PlayState.SetEndlessInitType();
-        DNStateManager.GetInstance().ChangeState("prefabs/states/playstate");
+        DNStateManager.GetInstance().ChangeState(States.PLAY_STATE);
         PlayState.GetInstance().LoadFirstLevel();
-        DNStateManager.GetInstance().PushState("prefabs/states/mainmenustate");
+        DNStateManager.GetInstance().PushState(States.MAIN_MENU_STATE);
         // Main menu is pushed above play state, then the shade-out on top reuses transitionTime so
         // fade-out matches fade-in.
         DNStateManager.GetInstance().PushState<ShadeOutState>().SetTransitionTime(transitionTime);

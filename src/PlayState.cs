@@ -983,7 +983,7 @@ public class PlayState : DNGameState
 		{
 			if (isWaterLevel)
 			{
-				return new Vector3(-1500f, 0);
+				return Constants.OFFSET_LEFT;
 			}
 			else
 			{
@@ -994,7 +994,7 @@ public class PlayState : DNGameState
 		{
 			if (isWaterLevel && next_water)
 			{
-				return new Vector3(1500f, 0);
+				return Constants.OFFSET_RIGHT;
 			}
 			else if (isWaterLevel && !next_water)
 			{
@@ -1006,11 +1006,11 @@ public class PlayState : DNGameState
 			}
 			else if (!isWaterLevel && !next_water)
 			{
-				return new Vector3(1500f, 0);
+				return Constants.OFFSET_RIGHT;
 			}
 		}
 
-		return new Vector3(1500f, 0);
+		return Constants.OFFSET_RIGHT;
 	}
 
 	Level GetNextLevel()
@@ -1326,7 +1326,7 @@ public class PlayState : DNGameState
 		{
 			if (CanResurrectOnThatRound() && wasChallengeProgress)
 			{
-				var cfa = (DNStateManager.GetInstance().PushState("prefabs/states/continueforadsstate") as ContinueForAdsState);
+				var cfa = (DNStateManager.GetInstance().PushState(States.CONTINUE_FOR_ADS_STATE) as ContinueForAdsState);
 				cfa.SetCallBack(Resurrect, OnCancelResurrection);
 			}
 			else
@@ -1341,7 +1341,7 @@ public class PlayState : DNGameState
 			// rewarded video.
 			if (score > 5 && CanResurrectOnThatRound())
 			{
-				var cfa = (DNStateManager.GetInstance().PushState("prefabs/states/continueforadsstate") as ContinueForAdsState);
+				var cfa = (DNStateManager.GetInstance().PushState(States.CONTINUE_FOR_ADS_STATE) as ContinueForAdsState);
 				cfa.SetCallBack(Resurrect, OnCancelResurrection);
 			}
 			else
@@ -1360,7 +1360,7 @@ public class PlayState : DNGameState
 	{
 		if (CanResurrectOnThatRound() && wasChallengeProgress)
 		{
-			var cfa = (DNStateManager.GetInstance().PushState("prefabs/states/continueforadsstate") as ContinueForAdsState);
+			var cfa = (DNStateManager.GetInstance().PushState(States.CONTINUE_FOR_ADS_STATE) as ContinueForAdsState);
 			cfa.SetCallBack(Resurrect, OnCancelResurrection);
 		}
 		else
@@ -1426,7 +1426,7 @@ public class PlayState : DNGameState
 		ScrollToEmptyLevel(Vector3.zero);
 
 		bool is_new_max = GameData.GetInstance().OnEndGame(score, round);
-		var ls = DNStateManager.GetInstance().PushState("prefabs/states/losestate") as LoseState;
+		var ls = DNStateManager.GetInstance().PushState(States.LOSE_STATE) as LoseState;
 		ls.InitData(is_new_max, score);
 		
 		scoreText.enabled = false;
@@ -1442,12 +1442,12 @@ public class PlayState : DNGameState
 	{
 		// Losing focus pauses the game, except in debug mode.
 		if (!Constants.DEBUG_MODE)
-			DNStateManager.GetInstance().PushState("prefabs/states/pausestate");
+			DNStateManager.GetInstance().PushState(States.PAUSE_STATE);
 	}
 	
 	void OnPauseTouch()
 	{
-		var ps = DNStateManager.GetInstance().PushState ("prefabs/states/pausestate");
+		var ps = DNStateManager.GetInstance().PushState (States.PAUSE_STATE);
 		if (challenge != null)
 		{
 			(ps as PauseState).SetChallengeText(challenge.GetNumber(), challenge.GetDescription());

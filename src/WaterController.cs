@@ -32,10 +32,10 @@ public class WaterController : MonoBehaviour {
         liveTime += Time.deltaTime;
         // The offset wraps every waveSize and is then added to the camera x, so the layer scrolls
         // forever without leaving the view.
-        backLayer.transform.localPosition = new Vector3((liveTime * backVelocity - objectsCamera.transform.localPosition.x) % waveSize + objectsCamera.transform.localPosition.x, backLayerY + Mathf.Sin(liveTime * 3) * 4, 0.6f);
+        backLayer.transform.localPosition = new Vector3((liveTime * backVelocity - objectsCamera.transform.localPosition.x) % waveSize + objectsCamera.transform.localPosition.x, backLayerY + Mathf.Sin(liveTime * 3) * sinAmplitude, 0.6f);
 
         //частота * время + начальная_фаза
-        frontLayer.transform.localPosition = new Vector3((liveTime * frontVelocity - objectsCamera.transform.localPosition.x) % waveSize + objectsCamera.transform.localPosition.x, frontLayerY + Mathf.Sin(-liveTime * 3) * 4, -0.4f);
+        frontLayer.transform.localPosition = new Vector3((liveTime * frontVelocity - objectsCamera.transform.localPosition.x) % waveSize + objectsCamera.transform.localPosition.x, frontLayerY + Mathf.Sin(-liveTime * 3) * sinAmplitude, -0.4f);
         // The trigger collider follows the camera horizontally so splashes work wherever the view
         // has scrolled.
         physics.transform.localPosition = new Vector3(objectsCamera.transform.localPosition.x, physics.transform.localPosition.y);
