@@ -72,7 +72,7 @@ public class DNStateManager : MonoBehaviour
 	void InitCameras()
 	{
 		camera2D = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
-		Constants.ASPECT_RATIO = (float)Screen.height/(float)Screen.width;
+		Constants.ASPECT_RATIO = (float)Screen.height/Screen.width;
 		camera2D.orthographicSize = 1000f*Constants.ASPECT_RATIO*0.5f;
 		Constants.SCREEN_HEIGHT = 1000f*Constants.ASPECT_RATIO;
 		Constants.VERT_SCROLL_TRANSITION_VALUE = Constants.SCREEN_HEIGHT*1.5f;
@@ -120,11 +120,11 @@ public class DNStateManager : MonoBehaviour
 		// Converts pixels to world units centred on the screen. Example: touch (540, 960) on a
 		// 1080x1920 screen maps to (500, 888.9) and then to (0, 0). The first touch replaces the
 		// mouse position.
-		Vector2 mouse = new Vector3((1000f/(float)Screen.width)*Input.mousePosition.x,(Constants.SCREEN_HEIGHT/(float)Screen.height)*Input.mousePosition.y,0);
+		Vector2 mouse = new Vector3((1000f/Screen.width)*Input.mousePosition.x,(Constants.SCREEN_HEIGHT/Screen.height)*Input.mousePosition.y,0);
 		
 		if (Input.touchCount>0)
 		{
-			mouse = new Vector3((1000f/(float)Screen.width)*Input.GetTouch(0).position.x,(Constants.SCREEN_HEIGHT/(float)Screen.height)*Input.GetTouch(0).position.y,0);
+			mouse = new Vector3((1000f/Screen.width)*Input.GetTouch(0).position.x,(Constants.SCREEN_HEIGHT/Screen.height)*Input.GetTouch(0).position.y,0);
 		}
 		mouse-=new Vector2(500f,Constants.SCREEN_HEIGHT/2f);
 

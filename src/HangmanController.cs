@@ -164,11 +164,10 @@ public class HangmanController : DNGameObject {
             }
 
             foreach (var seg in ropeBottom) {
-                var seg1 = seg;
                 seg.GetComponent<SpriteRenderer>().DOFade(0, 0.3f).OnComplete(
                     () =>
                     {
-                        Destroy(seg1);
+                        Destroy(seg);
                     });
             }
 

@@ -151,15 +151,11 @@ public class PlayState : DNGameState
 		objectsCamera = GameObject.FindGameObjectWithTag("objects_camera").GetComponent<Camera>();
 		objectsCamera.transform.localPosition = cameraOffset;
 
-		var tmp = new GameObject();
-		tmp.name = "layer_hangmans";
-		layerHangmans = tmp.transform;
+		layerHangmans = new GameObject("layer_hangmans").transform;
 		layerHangmans.transform.SetParent(transform);
 		layerHangmans.transform.localPosition = Vector3.zero;
 
-		var tmp1 = new GameObject();
-		tmp1.name = "layer_objects";
-		layerClouds = tmp1.transform;
+		layerClouds = new GameObject("layer_objects").transform;
 		layerClouds.transform.SetParent(transform);
 		layerClouds.transform.localPosition = Vector3.zero;
 

@@ -33,7 +33,7 @@ public class Trajectory : MonoBehaviour, IAim{
         // Two more positions than dots: slot 0 is the start and the final slot is used only to aim
         // the head dot.
         for (int i = 0; i < pointCount + 2; ++i) {
-            pointsPositions.Add((Vector3)Vector2.zero);
+            pointsPositions.Add(Vector3.zero);
         }
 	}
 
