@@ -223,15 +223,15 @@ public class GameData
         return data.soundOn;
     }
 
-    public void SetCurrentSkin(int ball_id)
+    public void SetCurrentSkin(int skin_id)
     {
-        data.currentSkin = ball_id;
+        data.currentSkin = skin_id;
     }
 
-    public void UnlockBall(int ball_id)
+    public void BuySkin(int skin_id)
     {
         data.coins -= 200;
-        data.unlockedSkinsIDs.Add(ball_id);
+        data.unlockedSkinsIDs.Add(skin_id);
         StatisticsManager.GetInstance().Report("event_unlock_skin");
     }
 

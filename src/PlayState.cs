@@ -942,7 +942,7 @@ public class PlayState : DNGameState
 		// The tween target is read now from the old cameraOffset plus camera_offset. LoadNextLevel
 		// then adds the same camera_offset, so the camera settles exactly on the new level's
 		// origin.
-		objectsCamera.transform.DOLocalMove (cameraOffset + camera_offset + report_win_offset, transition_time).SetEase(Ease.OutQuart).SetDelay(wait_time).OnStart(() => LoadNextLevel (level, transition_time, camera_offset)).OnComplete(() => OnCamerascrollingToNextLevelEnded());
+		objectsCamera.transform.DOLocalMove (cameraOffset + camera_offset + report_win_offset, transition_time).SetEase(Ease.OutQuart).SetDelay(wait_time).OnStart(() => LoadNextLevel (level, transition_time, camera_offset)).OnComplete(() => OnCameraScrollingToNextLevelEnded());
 	}
 
 	public void CompleteLevelScrollTween()
@@ -1155,7 +1155,7 @@ public class PlayState : DNGameState
 		objectsOnOldScene.Clear();
 	}
 	
-	void OnCamerascrollingToNextLevelEnded()
+	void OnCameraScrollingToNextLevelEnded()
 	{
 		ClearOldObjects();
 		SetGamePlayState (GamePlayState.NORMAL);

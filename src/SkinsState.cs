@@ -71,7 +71,7 @@ public class SkinsState : DNSwipableGameState {
         else if (GameData.GetInstance().GetCoins() >= SKIN_PRICE)
         {
             DNSoundManager.GetInstance().PlaySound("buy");
-            GameData.GetInstance().UnlockBall(skin_id);
+            GameData.GetInstance().BuySkin(skin_id);
             GameData.GetInstance().SetCurrentSkin(skin_id);
             coinsPanel.SetValue(GameData.GetInstance().GetCoins());
         }

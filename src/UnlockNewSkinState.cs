@@ -28,7 +28,7 @@ public class UnlockNewSkinState : DNGameState {
     /// </summary>
     public void InitData(int skin_id)
     {
-        GameData.GetInstance().UnlockBall(skin_id);
+        GameData.GetInstance().BuySkin(skin_id);
         GameData.GetInstance().SetCurrentSkin(skin_id);
         GameData.GetInstance().Save();
 

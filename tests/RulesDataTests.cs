@@ -94,7 +94,7 @@ public class RulesDataTests : GameTest
         {
             int skin = Data.GetRandomSkinID();
             Assert.False(Data.IsSkinUnlocked(skin));
-            Data.UnlockBall(skin);
+            Data.BuySkin(skin);
         }
         Assert.Equal(50, Data.GetCoins());
         Assert.Equal(-1, Data.GetRandomSkinID());
