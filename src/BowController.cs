@@ -75,7 +75,7 @@ public class BowController : MonoBehaviour
 		loadedArrow.DOFade(0f, 0.3f);
 	}
 
-	public void OnStartTransaction()
+	public void OnStartTransition()
 	{
 		CancelStretch();
 	}

@@ -73,8 +73,8 @@ public class Clouds : EmptyUpdatable {
     }
 
     float RandomY(float center_y, bool water_level) {
-        float hh = camera.orthographicSize * 0.9f;
-        return water_level ? Random.Range(center_y, center_y + hh) : Random.Range(center_y - hh, center_y + hh);
+        float spread = camera.orthographicSize * 0.9f;
+        return water_level ? Random.Range(center_y, center_y + spread) : Random.Range(center_y - spread, center_y + spread);
     }
 
     void CreateCloud(float x, float y) {

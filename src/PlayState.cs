@@ -1180,7 +1180,7 @@ public class PlayState : DNGameState
 				SetInputState(InputState.WAIT_INPUT);
 			}, transition_time - 0.5f, 1));
 
-			bow.OnStartTransaction();
+			bow.OnStartTransition();
 		}
 
 		PrepareOldObjectsForDestruction();

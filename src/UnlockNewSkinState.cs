@@ -41,7 +41,7 @@ public class UnlockNewSkinState : DNGameState {
 
     void OnShareTouch()
     {
-        NativeShare.GetInstance().ShareScreenshotWithText(DNStringManager.GetInstance().GetString("SHARE_NEW_SKIN_MESSAGE"));
+        NativeShare.GetInstance().ShareScreenshotWithText(DNStringManager.GetInstance().GetString(Strings.SHARE_NEW_SKIN_MESSAGE));
     }
 
     void OnContinueTouch()
