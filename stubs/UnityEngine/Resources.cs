@@ -24,7 +24,7 @@ namespace UnityEngine
         }
     }
 
-    // Reads the plain-text prefab format (see DESIGN.md) into templates that stay out of the scene.
+    // Reads the plain-text prefab format into templates that stay out of the scene.
     internal static class PrefabLoader
     {
         internal static Dictionary<string, GameObject> cache = new Dictionary<string, GameObject>();
