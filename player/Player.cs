@@ -29,17 +29,17 @@ public static class Player
     /// One command: tap X Y, drag X1 Y1 X2 Y2, wait S, back, focus on|off, show [TAG...].
     public static void Run(string command_line, TextWriter output)
     {
-        string[] a = command_line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-        if (a.Length == 0 || a[0].StartsWith("#")) return;
-        switch (a[0])
+        string[] words = command_line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return;
+        switch (words[0])
         {
             case "tap":
-                Press(Num(a[1]), Num(a[2]));
+                Press(Num(words[1]), Num(words[2]));
                 Engine.mouseButton = false;
                 Frames(1);
                 break;
             case "drag":
-                float x1 = Num(a[1]), y1 = Num(a[2]), x2 = Num(a[3]), y2 = Num(a[4]);
+                float x1 = Num(words[1]), y1 = Num(words[2]), x2 = Num(words[3]), y2 = Num(words[4]);
                 Press(x1, y1);
                 for (int i = 1; i <= 10; i++)
                 {
@@ -50,7 +50,7 @@ public static class Player
                 Frames(1);
                 break;
             case "wait":
-                Frames((int)Math.Round(Num(a[1]) / FRAME));
+                Frames((int)Math.Round(Num(words[1]) / FRAME));
                 break;
             case "back":
                 Engine.keys.Add(KeyCode.Escape);
@@ -59,10 +59,10 @@ public static class Player
                 Frames(1);
                 break;
             case "focus":
-                Engine.SetFocus(a.Length > 1 && a[1] == "on");
+                Engine.SetFocus(words.Length > 1 && words[1] == "on");
                 break;
             case "show":
-                Show(a, output);
+                Show(words, output);
                 break;
             default:
                 output.WriteLine("unknown command: " + command_line);
@@ -90,14 +90,14 @@ public static class Player
     }
 
     /// The state stack, the top state's texts and buttons, and the objects with the given tags.
-    static void Show(string[] a, TextWriter output)
+    static void Show(string[] words, TextWriter output)
     {
         DNGameState top = null;
         string stack = "";
-        GameObject all = GameObject.Find("all_states");
-        if (all != null)
+        GameObject allStates = GameObject.Find("all_states");
+        if (allStates != null)
         {
-            foreach (Transform root in all.transform)
+            foreach (Transform root in allStates.transform)
             {
                 foreach (Transform t in root)
                 {
@@ -111,7 +111,7 @@ public static class Player
         }
         output.WriteLine("states:" + stack);
         if (top != null) ShowGui(top.transform, output);
-        for (int i = 1; i < a.Length && all != null; i++) ShowTagged(all.transform, a[i], output);
+        for (int i = 1; i < words.Length && allStates != null; i++) ShowTagged(allStates.transform, words[i], output);
     }
 
     static void ShowGui(Transform t, TextWriter output)
@@ -140,12 +140,12 @@ public static class Player
 
     public static void Main(string[] args)
     {
-        string data = "save";
+        string dataPath = "save";
         for (int i = 0; i + 1 < args.Length; i++)
         {
-            if (args[i] == "--data") data = args[i + 1];
+            if (args[i] == "--data") dataPath = args[i + 1];
         }
-        BuildScene(data);
+        BuildScene(dataPath);
         string line;
         while (!Engine.quitRequested && (line = Console.In.ReadLine()) != null) Run(line, Console.Out);
     }

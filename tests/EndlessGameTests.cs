@@ -10,8 +10,8 @@ public static class Shooting
     /// The first level in the tier lists that passes the test.
     public static Level FindLevel(Func<Level, bool> test)
     {
-        var l = Levels.GetInstance();
-        foreach (var tier in new[] { l.super_easy, l.easy, l.medium, l.hard })
+        var levels = Levels.GetInstance();
+        foreach (var tier in new[] { levels.super_easy, levels.easy, levels.medium, levels.hard })
             foreach (var lvl in tier)
                 if (test(lvl)) return lvl;
         throw new Exception("no such level");
@@ -25,8 +25,8 @@ public static class Shooting
         double v = 30 * Math.Min(60, 10 + pull / 7 * Math.Pow(pull / 60, 0.4));
         double dx = Math.Abs(x - bow.x), dy = y - bow.y, k = 833.85 * dx * dx / (2 * v * v);
         double root = Math.Sqrt(dx * dx - 4 * k * (k + dy));
-        double a = Math.Atan((dx + (high ? root : -root)) / (2 * k));
-        return string.Format(CultureInfo.InvariantCulture, "drag 0 0 {0:0.#} {1:0.#}", -pull * Math.Sign(x - bow.x) * Math.Cos(a), -pull * Math.Sin(a));
+        double angle = Math.Atan((dx + (high ? root : -root)) / (2 * k));
+        return string.Format(CultureInfo.InvariantCulture, "drag 0 0 {0:0.#} {1:0.#}", -pull * Math.Sign(x - bow.x) * Math.Cos(angle), -pull * Math.Sin(angle));
     }
 
     /// The positions `show` printed for a tag.

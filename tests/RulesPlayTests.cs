@@ -9,8 +9,8 @@ public class RulesPlayTests : GameTest
     public void LevelTiersRiseWithRounds()
     {
         Run("wait 1");
-        var l = Levels.GetInstance();
-        var tiers = new[] { l.super_easy, l.easy, l.medium, l.hard };
+        var levels = Levels.GetInstance();
+        var tiers = new[] { levels.super_easy, levels.easy, levels.medium, levels.hard };
         var seen = new HashSet<int>();
         var hardLevels = new HashSet<Level>();
         int last = 0;
@@ -31,7 +31,7 @@ public class RulesPlayTests : GameTest
         }
         Assert.Equal(new HashSet<int> { 0, 1, 2, 3 }, seen);
         Assert.Equal(0, Array.FindIndex(tiers, ls => Array.IndexOf(ls, Balance.GetLevelObjectByRound(0)) >= 0));
-        Assert.True(hardLevels.Count > 1 || l.hard.Length == 1, "a random level of the tier");
+        Assert.True(hardLevels.Count > 1 || levels.hard.Length == 1, "a random level of the tier");
     }
 
     /// Health lost per second by the first level's hangman in a game without the tutorial.
@@ -68,15 +68,15 @@ public class RulesPlayTests : GameTest
         Vector2 near = bodies[0].x < bodies[1].x ? bodies[0] : bodies[1], far = bodies[0].x < bodies[1].x ? bodies[1] : bodies[0];
 
         // Up across the near rope only, passing over the far one.
-        ArrowController a = PlayState.GetInstance().CreateArrow(near + new Vector2(-150, 45), new Vector2(1200, 600));
+        ArrowController upArrow = PlayState.GetInstance().CreateArrow(near + new Vector2(-150, 45), new Vector2(1200, 600));
         string screen = Run("wait 0.5", "show");
-        Assert.Equal(1, a.GetSavedCount());
+        Assert.Equal(1, upArrow.GetSavedCount());
         Assert.Contains("text scoreText @0,760 \"1\"", screen);
 
         // Flat across both ropes: the near one is already cut.
-        ArrowController b = PlayState.GetInstance().CreateArrow(new Vector2(near.x - 150, far.y + 110), new Vector2(1800, 0));
+        ArrowController flatArrow = PlayState.GetInstance().CreateArrow(new Vector2(near.x - 150, far.y + 110), new Vector2(1800, 0));
         screen = Run("wait 0.5", "show");
-        Assert.Equal(1, b.GetSavedCount());
+        Assert.Equal(1, flatArrow.GetSavedCount());
         Assert.DoesNotContain("\"+2\"", screen);
         Assert.Contains("text scoreText @0,760 \"2\"", screen);
     }
