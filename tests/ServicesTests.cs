@@ -31,7 +31,9 @@ public class ServicesTests : GameTest
         Run("tap 0 60", "wait 1.5");
         Play.PlayToScore(6);
         Play.WaitFor("states: PlayState ContinueForAdsState");
-        while (!Run("show").Contains("timerLabel @0,90 \"0\"")) Run("wait 0.0167");
+        string screen = "";
+        for (int i = 0; i < 600 && !(screen = Run("show")).Contains("timerLabel @0,90 \"0\""); i++) Run("wait 0.0167");
+        Assert.Contains("timerLabel @0,90 \"0\"", screen);
         Assert.StartsWith("states: PlayState LoseState", Run("wait 1", "back", "wait 2", "show"));
         Assert.Equal(2, events.FindAll(e => e.StartsWith("event_end_game")).Count);
     }
